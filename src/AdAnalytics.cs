@@ -75,12 +75,12 @@ public class AdAnalytics
 	{
 		// The label joins screen and link, e.g. screen "3" and link "abc" give "Screen: 3 | Game:
 		// abc".
-		m_gua.sendEventHit(EventType.InternalAd, ActionType.AdShown, "Screen: "+Application.loadedLevelName+" | Game: "+ link, -1);
+		m_gua.sendEventHit(EventType.InternalAd, ActionType.AdClicked, "Screen: "+Application.loadedLevelName+" | Game: "+ link, -1);
 	}
 
 	public void IASClicked(string link, string screen)
 	{
-		m_gua.sendEventHit(EventType.InternalAd, ActionType.AdShown, "Screen: "+screen+" | Game: "+ link, -1);
+		m_gua.sendEventHit(EventType.InternalAd, ActionType.AdClicked, "Screen: "+screen+" | Game: "+ link, -1);
 	}
 	
 	public void InterstitialShown()

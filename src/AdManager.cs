@@ -107,7 +107,7 @@ public class AdManager : MonoBehaviour {
         {
             adAnalytics.IASShown(Tutorial.LevelNumber.ToString());
         }else{
-            adAnalytics.InterstitialClicked("Free flight");
+            adAnalytics.IASShown("Free flight");
         }
         GameObject IHADParent = GameObject.FindGameObjectWithTag("IHAD");
         // Needs an object tagged "IHAD"; every UITexture under it, inactive ones included, gets
@@ -126,7 +126,7 @@ public class AdManager : MonoBehaviour {
 	  	{
 			adAnalytics.InterstitialShown(Tutorial.LevelNumber.ToString());
 		}else{
-			adAnalytics.InterstitialClicked("Free flight");
+			adAnalytics.InterstitialShown("Free flight");
 		}
         Debug.Log("Dismissed Interstitial");
         if (callbackMethod != null)
