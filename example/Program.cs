@@ -21,7 +21,7 @@ adManager.gameObject.SendMessage("Start");
 Step("The interstitial arrives");
 AdmobAdAgent.OnReceiveAdInterstitial();
 
-Step("An in-house banner arrives");
+Step("An in-house banner arrives (logged once: the listener's copy destroyed itself)");
 Texture2D image = new Texture2D(320, 100);
 MoreGamers.OnBannerReceived(null, new MG.Events.EventBannerArgs { Image = image, ClickURL = "https://games.example/banner" });
 Console.WriteLine("Banner shows the image: " + (texture.mainTexture == image));
