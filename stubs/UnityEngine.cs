@@ -20,6 +20,8 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
+		internal const BindingFlags AnyMember = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
 		public GameObject gameObject { get; internal set; }
 
 		public T GetComponent<T>()
@@ -30,8 +32,7 @@ namespace UnityEngine
 		// Calls the named method, public or not, if this component has it.
 		internal void Send(string methodName, object[] args)
 		{
-			const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-			GetType().GetMethod(methodName, any)?.Invoke(this, args);
+			GetType().GetMethod(methodName, AnyMember)?.Invoke(this, args);
 		}
 	}
 
@@ -93,7 +94,7 @@ namespace UnityEngine
 		{
 			T component = new T { gameObject = this };
 			foreach (var (field, value) in inspector)
-				typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+				typeof(T).GetField(field, Component.AnyMember).SetValue(component, value);
 			components.Add(component);
 			component.Send("Awake", null);
 			if (!destroyed)
