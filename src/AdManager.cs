@@ -131,7 +131,8 @@ public class AdManager : MonoBehaviour {
         Debug.Log("Dismissed Interstitial");
         if (callbackMethod != null)
             callbackMethod.Invoke();
-        // Reload so the next ShowAd has an ad ready.
+        // The shown ad is spent; reload so the next ShowAd has an ad ready.
+        recievedAd = false;
         LoadInterstitialAd();
     }
     void HandleOnReceiveAdInterstitial()

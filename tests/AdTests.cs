@@ -76,10 +76,14 @@ public class AdTests : IDisposable
 		Assert.Equal((2, 4), (Shows(), calls));
 		AdmobAdAgent.OnDismissScreenInterstitial();
 		Assert.Equal(5, calls);
+		for (int i = 0; i < 3; i++) // the next ad has not arrived yet: back at once
+			adManager.ShowAd(() => calls++);
+		Assert.Equal((3, 8), (Shows(), calls));
+		AdmobAdAgent.OnReceiveAdInterstitial();
 		AdmobAdAgent.OnFailedToReceiveAdInterstitial("No fill"); // the next ad failed: back at once
 		for (int i = 0; i < 3; i++)
 			adManager.ShowAd(() => calls++);
-		Assert.Equal((3, 8), (Shows(), calls));
+		Assert.Equal((4, 11), (Shows(), calls));
 	}
 
 	[Fact]
