@@ -20,7 +20,7 @@ public class AdManager : MonoBehaviour {
     {
         // Reachability is read only here, so ShowAd and LoadInterstitialAd keep using this value
         // for the object's lifetime.
-        isConnectedToInternet = Application.internetReachability == NetworkReachability.NotReachable ? false : true;
+        isConnectedToInternet = Application.internetReachability != NetworkReachability.NotReachable;
         Debug.Log(Application.internetReachability);
         DontDestroyOnLoad(this);
         // Ad event handlers are subscribed only when online at Awake.
